@@ -34,7 +34,7 @@ public class PauseScreen : MonoBehaviour
 
 	public void OnSoundSelected()
     {
-        GameManager.ChangeAudioEnabled(GameManager.Instance.isActiveAndEnabled);
+        GameManager.ChangeAudioEnabled(!GameManager.IsAudioEnabled);
     }
     
 }

@@ -122,7 +122,9 @@ namespace GALROTEC.LevelManager.Progress.Data
                     if (level.ContainsKey("variables"))
                         configLevel.Variables = level["variables"].Split(new[] { "|$|" }, StringSplitOptions.None).ToDictionary(t => t.Split(new[] { "|@|" }, StringSplitOptions.None)[0], t => t.Split(new[] { "|@|" }, StringSplitOptions.None)[1]);
 
-                    Levels.Add(configLevel);
+                    // The Variables setter above may have added the level already.
+                    if (!Levels.Contains(configLevel))
+                        Levels.Add(configLevel);
                 }
             }
 
@@ -140,7 +142,8 @@ namespace GALROTEC.LevelManager.Progress.Data
                     configGroup._lock = bool.Parse(group["lock"]);
                     configGroup._isComplete = bool.Parse(group["complete"]);
 
-                    Groups.Add(configGroup);
+                    if (!Groups.Contains(configGroup))
+                        Groups.Add(configGroup);
                 }
             }
 

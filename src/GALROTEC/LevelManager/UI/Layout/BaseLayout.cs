@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using GALROTEC.LevelManager.UI.Renderer;
-using GALROTEC.LevelManager.Utils;
 using GALROTEC.LevelManager.UI.Components;
 
 namespace GALROTEC.LevelManager.UI.Layout

@@ -1,0 +1,14 @@
+namespace AchievementSystem
+{
+    /// <summary>
+    /// Reports the achievement that a game event earns to the game service; the event name is the
+    /// achievement's ID.
+    /// </summary>
+    public static class AchievementManager
+    {
+        public static void DipatchEvent(string eventName)
+        {
+            GameService.Service.UnlockAchievement(eventName, 100f, success => { });
+        }
+    }
+}

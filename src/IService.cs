@@ -1,0 +1,21 @@
+using System;
+
+/// <summary>
+/// A game service: sign-in, achievements and cloud saves.
+/// </summary>
+public interface IService
+{
+    bool IsStarted();
+
+    void Initialize(bool force, bool cloudEnabled, bool gameServiceEnabled, Action<bool> OnAuthenticate);
+
+    bool GameCenterInitilized();
+
+    void UnlockAchievement(string achievemnt, float progress, Action<bool> OnAchievemntComplete);
+
+    bool CloudInitialized();
+
+    void LoadSave(string SaveName, Action<string, double> OnLoadComplete);
+
+    void SetSave(string SaveName, string SaveData, float TotalPlayingTime, Action<bool> OnSetComplete);
+}
