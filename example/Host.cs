@@ -27,7 +27,7 @@ public static class Host
         switch (words.FirstOrDefault())
         {
             case "wait": Player.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); return true;
-            case "click": Click(words[1]); break;
+            case "click": Click(string.Join(" ", words.Skip(1))); break;
             case "tap": TouchInput.Tap(Cell(numbers[0], numbers[1])); break;
             case "drag": TouchInput.Drag(Cell(numbers[0], numbers[1]), Cell(numbers[2], numbers[3])); break;
             case "flick": TouchInput.Flick(Cell(numbers[0], numbers[1]), Direction(words[3])); break;

@@ -30,7 +30,9 @@ public static class Scenes
     static void BuildSplash()
     {
         Make("GameManager").AddComponent<GameManager>();
-        Make("Splash").AddComponent<Splash>().splashes = new[] { NewSprite(), NewSprite() };
+        Splash splash = Make("Splash").AddComponent<Splash>();
+        splash.splashes = new[] { NewSprite(), NewSprite() };
+        splash.GetComponent<Image>().color = new Color(1, 1, 1, 0);
     }
 
     static void BuildMenu()
@@ -247,7 +249,7 @@ public static class Scenes
             case 9:
                 FlickerSquare flicker = square.AddComponent<FlickerSquare>();
                 flicker.cellLayer = 1 << CellLayer;
-                flicker.velocity = 20;
+                flicker.velocity = 40;
                 break;
         }
         return body;

@@ -59,7 +59,7 @@ namespace GALROTEC.LevelManager.Groups
                 // Saves through LevelProgress on every write, even when the value is unchanged.
                 LevelManager.LevelProgress.SetUnlockGroup(this);
 
-                if (value)
+                if (!value)
                 {
                     LevelManager.Config.OnGroupUnlock(this);
                 }

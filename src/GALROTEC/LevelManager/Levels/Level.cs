@@ -68,7 +68,7 @@ namespace GALROTEC.LevelManager.Levels
 
                 LevelManager.LevelProgress.SetPlayedLevel(this);
 
-                if (value)
+                if (!value)
                     LevelManager.Config.OnLevelUnlock(this);
             }
         }
