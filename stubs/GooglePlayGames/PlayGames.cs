@@ -76,7 +76,7 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum SavedGameRequestStatus { Success, InternalError }
+    public enum SavedGameRequestStatus { Success }
     public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
     public interface ISavedGameMetadata

@@ -58,7 +58,7 @@ namespace TouchScript
     public static class TouchInput
     {
         /// <summary>How far a drag moves in one frame.</summary>
-        public const float DragStep = 0.5f;
+        const float DragStep = 0.5f;
 
         public static void Tap(Vector2 point)
         {

@@ -32,7 +32,7 @@ namespace UnityEngine
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
-    public enum SystemLanguage { English, Portuguese, Unknown }
+    public enum SystemLanguage { Portuguese, Unknown }
 
     public static class Application
     {
@@ -44,7 +44,7 @@ namespace UnityEngine
             get
             {
                 string lang = Environment.GetEnvironmentVariable("LANG") ?? string.Empty;
-                return lang.StartsWith("pt") ? SystemLanguage.Portuguese : lang.StartsWith("en") ? SystemLanguage.English : SystemLanguage.Unknown;
+                return lang.StartsWith("pt") ? SystemLanguage.Portuguese : SystemLanguage.Unknown;
             }
         }
     }
@@ -111,7 +111,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.ContainsKey(name) && (bool)parameters[name]; }
-        public int GetInteger(string name) { return parameters.ContainsKey(name) ? (int)parameters[name] : 0; }
     }
 
     /// <summary>Keeps its clip, mute and volume, and writes a line for each sound it plays.</summary>

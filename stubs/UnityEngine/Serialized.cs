@@ -15,7 +15,7 @@ namespace UnityEngine
         {
             for (; type != null && type != typeof(Object); type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && Keeps(field.FieldType))
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && Keeps(field.FieldType))
                         yield return field;
         }
 
@@ -27,7 +27,7 @@ namespace UnityEngine
                 return Keeps(type.GetGenericArguments()[0]);
             return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
                 || (type.IsValueType && type.Namespace == "UnityEngine")
-                || (type.IsSerializable && type.IsClass && !type.IsGenericType && !typeof(Delegate).IsAssignableFrom(type) && type.Namespace != "System");
+                || (type.IsDefined(typeof(SerializableAttribute), false) && type.IsClass && !type.IsGenericType && !typeof(Delegate).IsAssignableFrom(type));
         }
 
         /// <summary>Serialized lists and arrays start empty, never null.</summary>

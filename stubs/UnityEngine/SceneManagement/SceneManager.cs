@@ -2,7 +2,7 @@
 // that the host registers with Player.RegisterScene.
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
