@@ -122,7 +122,7 @@ namespace GALROTEC.LevelManager.Progress.Data
                     if (level.ContainsKey("variables"))
                         configLevel.Variables = level["variables"].Split(new[] { "|$|" }, StringSplitOptions.None).ToDictionary(t => t.Split(new[] { "|@|" }, StringSplitOptions.None)[0], t => t.Split(new[] { "|@|" }, StringSplitOptions.None)[1]);
 
-                    // The Variables setter above may have added the level already.
+                    // Listed already by the Variables setter above, or by an earlier load.
                     if (!Levels.Contains(configLevel))
                         Levels.Add(configLevel);
                 }
@@ -142,6 +142,7 @@ namespace GALROTEC.LevelManager.Progress.Data
                     configGroup._lock = bool.Parse(group["lock"]);
                     configGroup._isComplete = bool.Parse(group["complete"]);
 
+                    // Listed already by an earlier load, such as the local one before the cloud's.
                     if (!Groups.Contains(configGroup))
                         Groups.Add(configGroup);
                 }
