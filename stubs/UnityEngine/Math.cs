@@ -11,7 +11,7 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 right { get { return new Vector2(1, 0); } }
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+        internal float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 
@@ -43,12 +43,12 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+        internal float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
         public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
-        public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+        internal static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -63,7 +63,7 @@ namespace UnityEngine
     }
 
     /// <summary>A unit quaternion; Euler angles apply z, then x, then y, as the engine does.</summary>
-    public struct Quaternion
+    internal struct Quaternion
     {
         public float x, y, z, w;
 
@@ -152,7 +152,7 @@ namespace UnityEngine
         public static float Min(float a, float b) { return Math.Min(a, b); }
 
         /// <summary>The shortest signed turn from one angle to another, in degrees.</summary>
-        public static float DeltaAngle(float current, float target)
+        internal static float DeltaAngle(float current, float target)
         {
             float delta = (target - current) % 360;
             if (delta > 180) delta -= 360;

@@ -119,7 +119,7 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get { return (Transform)components[0]; } }
         public bool activeSelf { get { return active; } }
-        public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        internal bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
         public GameObject() : this("New Game Object") { }
 

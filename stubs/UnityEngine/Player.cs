@@ -10,7 +10,7 @@ namespace UnityEngine
     public static class Player
     {
         /// <summary>The time step of the frames that Run and the touches of TouchScript take.</summary>
-        public const float FrameTime = 0.05f;
+        internal const float FrameTime = 0.05f;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> destroyQueue = new List<Object>();

@@ -27,7 +27,7 @@ namespace UnityEngine
             set { _localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position); }
         }
 
-        public Quaternion rotation
+        internal Quaternion rotation
         {
             get { return parent == null ? _localRotation : parent.rotation * _localRotation; }
             set { _localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
