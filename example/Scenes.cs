@@ -195,7 +195,7 @@ public static class Scenes
         {
             GameObject root = Make("Tutorial");
             root.AddComponent<LocalizationText>().TextKey = "tutorial1";
-            Make("TutorialOk", root.transform).AddComponent<Button>();
+            Make("TutorialOk", root.transform).AddComponent<HideOnClick>().Target = root;
             return root;
         });
 
@@ -289,5 +289,18 @@ public static class Scenes
                 return;
             }
         }
+    }
+}
+
+/// <summary>A button target that the engine's asset holds: the click hides Target, which
+/// Instantiate points at the copy, as it does a persistent SetActive(false) call.</summary>
+[RequireComponent(typeof(Button))]
+public class HideOnClick : MonoBehaviour
+{
+    public GameObject Target;
+
+    void Awake()
+    {
+        GetComponent<Button>().onClick.AddListener(() => Target.SetActive(false));
     }
 }

@@ -186,5 +186,6 @@ public class LevelTests
         Assert.Equal("0 0 0 1", Play.Sides(0, 1));
         Play.Do("click TutorialOk", "tap 0 1");
         Assert.Equal("1 0 0 0", Play.Sides(0, 1));
+        Assert.Null(GameObject.Find("Tutorial_1_1(Clone)"));
     }
 }
