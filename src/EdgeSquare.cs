@@ -27,6 +27,11 @@ public class EdgeSquare : DraggableSquare
         {
             col = newCollider;
         }
+        else if (col == null)
+        {
+            // A first probe off the grid takes the cell under the tile, the one it is leaving.
+            col = Physics2D.OverlapPoint(transform.parent.position, cellLayer);
+        }
 
         // col keeps the last cell found, so a probe off the grid reuses the previous cell.
         _cellPosition = _square.Grid.FindCellPosition(col.transform);

@@ -192,8 +192,8 @@ public class GameLevelManager : MonoBehaviour
                 LevelManager.CurrentGroup.IsComplete = true;
                 LevelManager.Config.FindGroup (levelTmp).Lock = false;
                 LevelManager.LevelProgress.Save();
-                SaveManager.Instance.Commit();
                 SaveManager.Instance.SaveVariable(LevelManager.Config.FindGroup(levelTmp).Index.ToString(), "unlockWorld");
+                SaveManager.Instance.Commit();
 
                 LevelManager.Instance.LoadLevelAsync (LevelManager.Config.FindLevelByName("Level Select"));
             } else {

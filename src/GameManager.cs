@@ -33,6 +33,13 @@ public class GameManager : MonoBehaviour
 
     void Awake()
     {
+        // A scene loaded again brings another GameManager; the one kept from before stays.
+        if (_instance != null && _instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+
         // ResetSave clears all PlayerPrefs, including the sound setting, before it is read.
         if (this.ResetSave)
         {

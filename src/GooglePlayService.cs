@@ -50,7 +50,7 @@ class GooglePlayService : IService
 			// with the same callback.
 			_onAuthenticate = OnAuthenticate;
 			_isForce = force;
-			_isCloudInit = cloudEnabled;
+			_isCoulEnabled = cloudEnabled;
 			_isGameCenterEnabled = gameServiceEnabled;
 
 			if (!isWaitinAuthetication)
@@ -99,9 +99,8 @@ class GooglePlayService : IService
 
 				if (result == MNDialogResult.PRIMARY_BTN_TAPPED)
 				{
-					// Retry passes _isCloudInit as the cloud flag, which is the value stored from
-					// cloudEnabled.
-					Initialize(_isForce, _isCloudInit, _isGameCenterEnabled, _onAuthenticate);
+					// Retry passes the cloud flag stored from cloudEnabled.
+					Initialize(_isForce, _isCoulEnabled, _isGameCenterEnabled, _onAuthenticate);
 				}
 				else
 				{

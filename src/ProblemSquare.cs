@@ -44,8 +44,8 @@ public class ProblemSquare : MonoBehaviour, IPausable {
         _currentTime = 0;
         _isChanged = false;
         _isPause = false;
-        // The tap records the starting state; the countdown only starts once the square reports
-        // the interaction finished.
+        // The tap records the starting rotation; the countdown only starts once the square
+        // reports the interaction finished.
         _tap.Tapped += OnTransformStarted;
     }
 
@@ -81,6 +81,7 @@ public class ProblemSquare : MonoBehaviour, IPausable {
                     // the counter.
                     _tap.enabled = false;
                     transform.parent.DORotate(_initialRotation, 0.3f).OnComplete(OnRotationComplete).Play();
+                    _initialSides.CopyTo(_square.sides, 0);
                     _square.OnInteracionFinish(_square);
                 }
             } 
@@ -111,12 +112,16 @@ public class ProblemSquare : MonoBehaviour, IPausable {
         _currentTime = 0;
         BodyImage.color = Color.white;
         TimesText.text = string.Empty;
+        // The sides at rest are the ones to turn back to: a tap reaches this component only
+        // after RotatableSquare has already turned them.
+        _initialSides = (int[])_square.sides.Clone();
     }
 
     void OnTransformStarted(object sender, System.EventArgs e)
     {
-        _initialRotation = transform.eulerAngles;
-        _initialSides = (int[])_square.sides.Clone();
+        // A tap while counting keeps the state from before the countdown.
+        if (!_isChanged)
+            _initialRotation = transform.eulerAngles;
         _square.OnInteracionFinish += FixTapEventOrder;
     }
 

@@ -95,12 +95,16 @@ public class TimeLineUI : MonoBehaviour
                 PopUpAnchor.position = new Vector3(button.transform.position.x, PopUpAnchor.position.y, PopUpAnchor.position.z);
                 PopUp.SetActive(true);
 
-                // Makes OnValueChange ignore the scroll this tween causes, so the pop-up is not
-                // closed at once.
-                _waitTweening = true;
-                // OnTweeningFinish removes this handler, so each click adds one subscription.
-                ScrollExtender.TweeningFinish += OnTweeningFinish;
-                ScrollExtender.Scroll(ScrollExtender.ToContentPosition(WP.DesiredPosition.position));
+                // A world with no DesiredPosition (locked, or nothing unlocked yet) does not scroll.
+                if (WP.DesiredPosition != null)
+                {
+                    // Makes OnValueChange ignore the scroll this tween causes, so the pop-up is not
+                    // closed at once.
+                    _waitTweening = true;
+                    // OnTweeningFinish removes this handler, so each click adds one subscription.
+                    ScrollExtender.TweeningFinish += OnTweeningFinish;
+                    ScrollExtender.Scroll(ScrollExtender.ToContentPosition(WP.DesiredPosition.position));
+                }
 
                 if(GameManager.IsAudioEnabled)
                     _audioSource.PlayOneShot(ClickAudio);

@@ -20,6 +20,8 @@ public class LevelSelectTests
 
         Play.Do("click World 2");
         Assert.Null(Play.Text("PopUpText"));
+        Object.FindObjectOfType<TimeLineUI>().StartButtonClick(1);
+        Assert.Equal("World 2: drag the tiles into place.", Play.Text("PopUpText"));
 
         ScrollRect scroll = Object.FindObjectOfType<ScrollRect>();
         Transform lastUnlocked = Object.FindObjectsOfType<LevelButton>().Single(b => b.Level.Name == "1-2").transform;
@@ -44,6 +46,8 @@ public class LevelSelectTests
         Assert.Equal(new[] { "1", "2", "3", "4", "5", "6" }, buttons.Select(b => b.LevelNumberPosition.GetComponentInChildren<Text>().text));
         Assert.True(buttons[0].CompleteImage.activeSelf);
         Assert.Equal(new[] { true, true, false }, buttons[0].Stars.Select(s => s.activeSelf));
+        buttons[0].SetLevel(null, null);
+        Assert.Equal("1-1", buttons[0].Level.Name);
         Assert.False(buttons[1].LockImage.activeSelf);
         Assert.True(buttons[2].LockImage.activeSelf);
         Assert.Equal(Object.FindObjectOfType<ScrollRect>().transform.position.y, buttons[1].transform.position.y, 1);

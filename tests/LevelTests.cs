@@ -58,9 +58,10 @@ public class LevelTests
         Assert.Equal(270, Play.Tile(1, 2).transform.parent.eulerAngles.z, 1);
         Assert.Equal("5", Play.Text("Timer(Clone)"));
 
-        Play.Do("wait 6");
+        Play.Do("tap 1 2", "wait 6");
         Assert.Equal(0, Play.Tile(1, 2).transform.parent.eulerAngles.z, 1);
-        Assert.Equal("9", Play.Text("MovesText"));
+        Assert.Equal("0 2 3 0", Play.Sides(1, 2));
+        Assert.Equal("8", Play.Text("MovesText"));
 
         Play.Level("3-2");
         Play.Do("tap 1 1", "tap 2 2", "tap 1 2", "wait 1");

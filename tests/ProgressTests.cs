@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using GALROTEC.LevelManager;
+using GALROTEC.LevelManager.Groups;
 using GALROTEC.LevelManager.Levels;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
@@ -32,6 +33,12 @@ public class ProgressTests
         LevelManager.LevelProgress.Load();
         LevelManager.LevelProgress.Save();
         Assert.Equal(saved, SaveManager.Instance.GetVariable(ProgressKey));
+
+        // A level the config no longer holds is skipped; an empty variable value loads as empty.
+        SaveManager.Instance.SaveVariable("_config_:main||_level_:ID=gone;lock=False;complete=True|-|ID=level-1-1;lock=False;complete=False;variables=Note|@||$|Stars|@|1", ProgressKey);
+        LevelManager.LevelProgress.Load();
+        Assert.Equal("", Play.Find("2-1").GetVariable("Note"));
+        Assert.Equal("1", Play.Find("2-1").GetVariable("Stars"));
     }
 
     [Fact]
@@ -65,6 +72,7 @@ public class ProgressTests
         PlayGamesPlatform.RefuseSignIn = true;
         Player.Run(15);
         Assert.False(GameService.IsGameServiceEnabled());
+        Assert.False(GameService.Service.CloudInitialized());
         Assert.Contains("[dialog] Sign-in failed", Play.Output.ToString());
 
         PlayGamesPlatform.RefuseSignIn = false;
@@ -91,6 +99,8 @@ public class ProgressTests
 
         Assert.Null(config.FindLevelByID("nowhere"));
         Assert.Throws<UnityException>(() => config.FindGroupByName("nowhere"));
+        LevelManager.CurrentGroup = null;
+        Assert.True(config.HasNext(LevelType.LEVEL));
         Assert.Equal("2-1", config.FindNextLevel(Play.Find("1-2"), LevelType.LEVEL).Name);
         Assert.Equal(6, config.GetLevelsType(LevelType.LEVEL).Count());
 
@@ -117,8 +127,16 @@ public class ProgressTests
         Play.Find("2-2").Lock = false;
         Assert.False(Play.Find("3-1").Lock);
         Assert.Equal("3-1", LevelManager.LevelProgress.ConfigData.LastUnlockLevel.Name);
-        config.FindGroupByID("world-2").Lock = false;
-        Assert.False(config.FindGroupByID("world-3").Lock);
+        // Groups follow their own rule, ON_BEFORE_COMPLETE, then ON_BEFORE_UNLOCK.
+        Group world2 = config.FindGroupByID("world-2"), world3 = config.FindGroupByID("world-3");
+        world2.Lock = false;
+        Assert.True(world3.Lock);
+        world2.IsComplete = true;
+        Assert.False(world3.Lock);
+        world3.Lock = true;
+        typeof(LevelConfig).GetField("_groupBehaviour", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(config, LevelConfig.UnlockNextBehaviour.ON_BEFORE_UNLOCK);
+        world2.Lock = false;
+        Assert.False(world3.Lock);
 
         mask.SetValue(config, 1 << (int)LevelType.SCENE);
         Play.Find("3-1").Lock = false;

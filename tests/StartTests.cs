@@ -1,5 +1,6 @@
 using GALROTEC.LevelManager;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -26,6 +27,10 @@ public class StartTests
         Assert.Equal("Link the Tiles", Play.Text("Title"));
         Assert.True(GameService.IsGameServiceEnabled());
         Assert.Equal("1-2", LevelManager.LevelProgress.ConfigData.LastUnlockLevel.Name);
+
+        SceneManager.LoadScene("Splash");
+        Player.Run(0.1f);
+        Assert.Single(Object.FindObjectsOfType<GameManager>());
     }
 
     [Fact]

@@ -210,7 +210,7 @@ namespace GALROTEC.LevelManager
         internal void OnGroupUnlock(Group group)
         {
             // The following group is found by Index + 1, so the last group unlocks nothing.
-            if (_levelBehaviour == UnlockNextBehaviour.ON_BEFORE_UNLOCK &&
+            if (_groupBehaviour == UnlockNextBehaviour.ON_BEFORE_UNLOCK &&
                 group.Index + 1 < _groups.Count)
             {
                 _groups[group.Index + 1]._lock = false;
@@ -220,7 +220,7 @@ namespace GALROTEC.LevelManager
 
         internal void OnGroupComplete(Group group)
         {
-            if (_levelBehaviour == UnlockNextBehaviour.ON_BEFORE_COMPLETE &&
+            if (_groupBehaviour == UnlockNextBehaviour.ON_BEFORE_COMPLETE &&
                 group.Index + 1 < _groups.Count)
             {
                 _groups[group.Index + 1]._lock = false;

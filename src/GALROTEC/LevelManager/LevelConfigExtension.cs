@@ -162,8 +162,8 @@ namespace GALROTEC.LevelManager
             bool hasNext = false;
 
             // In later groups CurrentLevel is not found, so the inner scan starts at their first
-            // level.
-            for (int i = config.Groups.LastIndexOf(LevelManager.CurrentGroup); i < config.Groups.Count; i++)
+            // level. With no current group in the list, every group is scanned.
+            for (int i = Math.Max(0, config.Groups.LastIndexOf(LevelManager.CurrentGroup)); i < config.Groups.Count; i++)
             {
                 hasNext = config.HasNext(levelType, config.Groups[i]);
                 if (hasNext)

@@ -99,8 +99,9 @@ namespace GALROTEC.LevelManager.Progress.Data
         public void LoadSave(string save, LevelConfig config)
         {
             // Each entry is split on ":" and only part [1] is kept, so a value containing ":" is
-            // cut short. An entry with no ":" throws.
-            var saveData = (save.Split(new[] { "||" }, StringSplitOptions.None).ToDictionary(t => t.Split(new[] { ":" }, StringSplitOptions.None)[0], t => t.Split(new[] { ":" }, StringSplitOptions.None)[1]));
+            // cut short. An entry with no ":" throws. A "||" right after "|@" ends an empty
+            // variable value, not an entry.
+            var saveData = (System.Text.RegularExpressions.Regex.Split(save, @"(?<!\|@)\|\|").ToDictionary(t => t.Split(new[] { ":" }, StringSplitOptions.None)[0], t => t.Split(new[] { ":" }, StringSplitOptions.None)[1]));
 
             if (saveData.ContainsKey(keyLevel))
             {
@@ -113,6 +114,9 @@ namespace GALROTEC.LevelManager.Progress.Data
                     // bool.Parse accepts the "True" and "False" written by BuildSave.
                     level = data.Split(';').ToDictionary(t => t.Split('=')[0], t => t.Split('=')[1]);
                     configLevel = config.FindLevelByID(level["ID"]);
+                    // A level that the config no longer holds is skipped.
+                    if (configLevel == null)
+                        continue;
 
                     // Writes the backing fields directly, so loading raises no unlock or complete
                     // events and does not update the last played level.

@@ -18,7 +18,7 @@ namespace GALROTEC.LevelManager.UI.Components
         {
             base.SetLevel(level, audio);
 
-            if (_level == null)
+            if (level == null)
                 return;
 
             if (level.Variables.ContainsKey(StarsKey))
