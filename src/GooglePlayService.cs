@@ -13,10 +13,10 @@ class GooglePlayService : IService
 {
 	LanguageManager languageManager;
 	System.Action<bool> OnAuthenticate;
-	private bool isWaitinAuthetication;
+	private bool isWaitingAuthentication;
 	private System.Action<bool> _onAuthenticate;
 	bool _isForce;
-	bool _isCoulEnabled;
+	bool _isCloudEnabled;
 	bool _isGameCenterEnabled;
 	bool _isCloudInit;
 	bool _isGameCenterInit;
@@ -24,7 +24,7 @@ class GooglePlayService : IService
 	public GooglePlayService()
 	{
 		languageManager = LanguageManager.Instance;
-		isWaitinAuthetication = false;
+		isWaitingAuthentication = false;
 		_isCloudInit = false;
 		_isGameCenterInit = false;
 	}
@@ -50,12 +50,12 @@ class GooglePlayService : IService
 			// with the same callback.
 			_onAuthenticate = OnAuthenticate;
 			_isForce = force;
-			_isCoulEnabled = cloudEnabled;
+			_isCloudEnabled = cloudEnabled;
 			_isGameCenterEnabled = gameServiceEnabled;
 
-			if (!isWaitinAuthetication)
+			if (!isWaitingAuthentication)
 			{
-				isWaitinAuthetication = true;
+				isWaitingAuthentication = true;
 
 				PlayGamesClientConfiguration.Builder builder = new PlayGamesClientConfiguration.Builder();
 				if (cloudEnabled)
@@ -76,7 +76,7 @@ class GooglePlayService : IService
 
 	void OnLogin(bool success)
 	{
-		isWaitinAuthetication = false;
+		isWaitingAuthentication = false;
 		// The event is taken and cleared before any callback runs, so a callback that calls
 		// Initialize again starts a fresh list.
 		System.Action<bool> callback = OnAuthenticate;
@@ -100,7 +100,7 @@ class GooglePlayService : IService
 				if (result == MNDialogResult.PRIMARY_BTN_TAPPED)
 				{
 					// Retry passes the cloud flag stored from cloudEnabled.
-					Initialize(_isForce, _isCoulEnabled, _isGameCenterEnabled, _onAuthenticate);
+					Initialize(_isForce, _isCloudEnabled, _isGameCenterEnabled, _onAuthenticate);
 				}
 				else
 				{
@@ -111,13 +111,13 @@ class GooglePlayService : IService
 		}
 	}
 
-	public bool GameCenterInitilized()
+	public bool GameCenterInitialized()
 	{
 		return _isGameCenterInit;
 	}
-	public void UnlockAchievement(string achievemnt, float progress, Action<bool> OnAchievemntComplete)
+	public void UnlockAchievement(string achievement, float progress, Action<bool> OnAchievementComplete)
 	{
-		Social.ReportProgress(achievemnt, progress, OnAchievemntComplete);
+		Social.ReportProgress(achievement, progress, OnAchievementComplete);
 	}
 
 	public bool CloudInitialized()
@@ -135,9 +135,9 @@ class GooglePlayService : IService
 			if (status == SavedGameRequestStatus.Success)
 			{
 				ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
-				savedGameClient.ReadBinaryData(metadata, (resulSstatus, data) =>
+				savedGameClient.ReadBinaryData(metadata, (resultStatus, data) =>
 				{
-					if (resulSstatus == SavedGameRequestStatus.Success)
+					if (resultStatus == SavedGameRequestStatus.Success)
 					{
 						// Save data is stored as UTF-8 bytes, matching SetSave.
 						OnLoadComplete(System.Text.Encoding.UTF8.GetString(data), metadata.TotalTimePlayed.TotalMilliseconds);

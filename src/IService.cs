@@ -9,9 +9,9 @@ public interface IService
 
     void Initialize(bool force, bool cloudEnabled, bool gameServiceEnabled, Action<bool> OnAuthenticate);
 
-    bool GameCenterInitilized();
+    bool GameCenterInitialized();
 
-    void UnlockAchievement(string achievemnt, float progress, Action<bool> OnAchievemntComplete);
+    void UnlockAchievement(string achievement, float progress, Action<bool> OnAchievementComplete);
 
     bool CloudInitialized();
 

@@ -6,7 +6,7 @@ namespace AchievementSystem
     /// </summary>
     public static class AchievementManager
     {
-        public static void DipatchEvent(string eventName)
+        public static void DispatchEvent(string eventName)
         {
             GameService.Service.UnlockAchievement(eventName, 100f, success => { });
         }

@@ -48,7 +48,7 @@ namespace GALROTEC.LevelManager
                 // off leaves the others alone.
                 if (value)
                 {
-                    this.DeactiveOthers();
+                    this.DeactivateOthers();
                 }
             }
         }
@@ -143,7 +143,7 @@ namespace GALROTEC.LevelManager
 
 
         #region Private Methods        
-        private void DeactiveOthers()
+        private void DeactivateOthers()
         {
             LevelConfig[] LevelConfigs = Resources.LoadAll<LevelConfig>("LevelConfiguration");
             foreach (LevelConfig c in LevelConfigs)
@@ -151,7 +151,7 @@ namespace GALROTEC.LevelManager
                 if (c == this)
                     continue;
 
-                // Setting false here does not recurse, since only true calls DeactiveOthers.
+                // Setting false here does not recurse, since only true calls DeactivateOthers.
                 c.IsActive = false;
             }
         }
