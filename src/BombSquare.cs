@@ -33,7 +33,7 @@ public class BombSquare : RotatableSquare, IPausable {
 
     private void Explode()
     {
-        _square.FininshInteracion();
+        _square.FinishInteraction();
     }
 
     protected override void OnTap(object sender, System.EventArgs e)

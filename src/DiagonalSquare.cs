@@ -69,7 +69,7 @@ public class DiagonalSquare : DraggableSquare
             if (col != null)
             {
                 cellPositionSource = _square.Grid.FindCellPosition(col.transform);
-                if (_square.currentLine != cellPositionSource[0] && _square.currentColumn != cellPositionSource[1] && !_square.Grid.IsEmpity(cellPositionSource[0], cellPositionSource[1]))
+                if (_square.currentLine != cellPositionSource[0] && _square.currentColumn != cellPositionSource[1] && !_square.Grid.IsEmpty(cellPositionSource[0], cellPositionSource[1]))
                 {
                     newPos.x = transform.position.x;
                     newPos.y = transform.position.y;

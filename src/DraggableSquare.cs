@@ -80,9 +80,9 @@ public class DraggableSquare : MonoBehaviour, IPausable
             // Snaps in front of the cell by one unit on z so it draws over the cell.
             transform.parent.DOMove(destinationCell.transform.position - Vector3.forward, 0.1f).Play();
             MoveComplete();
-            if (_square.OnInteracionFinish != null)
+            if (_square.OnInteractionFinish != null)
             {
-                _square.OnInteracionFinish(_square);
+                _square.OnInteractionFinish(_square);
             }
         }
         else

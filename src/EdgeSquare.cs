@@ -81,8 +81,8 @@ public class EdgeSquare : DraggableSquare
     {
         // A move to the right is blocked at column 3 or when the next cell holds another tile; the
         // tile's own cell counts as free.
-        if ((gesture.DeltaPosition.x > 0 && (_cellPosition[1] + 1 == 4 || ((_square.currentColumn != _cellPosition[1] + 1 || _square.currentLine != _cellPosition[0]) && !_square.Grid.IsEmpity(_cellPosition[0], _cellPosition[1] + 1)))) ||
-            gesture.DeltaPosition.x <= 0 && (_cellPosition[1] - 1 == -1 || ((_square.currentColumn != _cellPosition[1] - 1 || _square.currentLine != _cellPosition[0]) && !_square.Grid.IsEmpity(_cellPosition[0], _cellPosition[1] - 1))))
+        if ((gesture.DeltaPosition.x > 0 && (_cellPosition[1] + 1 == 4 || ((_square.currentColumn != _cellPosition[1] + 1 || _square.currentLine != _cellPosition[0]) && !_square.Grid.IsEmpty(_cellPosition[0], _cellPosition[1] + 1)))) ||
+            gesture.DeltaPosition.x <= 0 && (_cellPosition[1] - 1 == -1 || ((_square.currentColumn != _cellPosition[1] - 1 || _square.currentLine != _cellPosition[0]) && !_square.Grid.IsEmpty(_cellPosition[0], _cellPosition[1] - 1))))
         {
             return false;
         }
@@ -104,20 +104,20 @@ public class EdgeSquare : DraggableSquare
 
         // Row indices grow downward, so a negative y delta checks row+1 and a positive one checks
         // row-1.
-        if ((gesture.DeltaPosition.y < 0 && (_cellPosition[0] + 1 == 4 || ((_square.currentLine != _cellPosition[0] + 1 || _square.currentColumn != _cellPosition[1]) && !_square.Grid.IsEmpity(_cellPosition[0] + 1, _cellPosition[1])))) ||
-            gesture.DeltaPosition.y >= 0 && (_cellPosition[0] - 1 == -1 || ((_square.currentLine != _cellPosition[0] - 1 || _square.currentColumn != _cellPosition[1]) && !_square.Grid.IsEmpity(_cellPosition[0] - 1, _cellPosition[1]))))
+        if ((gesture.DeltaPosition.y < 0 && (_cellPosition[0] + 1 == 4 || ((_square.currentLine != _cellPosition[0] + 1 || _square.currentColumn != _cellPosition[1]) && !_square.Grid.IsEmpty(_cellPosition[0] + 1, _cellPosition[1])))) ||
+            gesture.DeltaPosition.y >= 0 && (_cellPosition[0] - 1 == -1 || ((_square.currentLine != _cellPosition[0] - 1 || _square.currentColumn != _cellPosition[1]) && !_square.Grid.IsEmpty(_cellPosition[0] - 1, _cellPosition[1]))))
         {
             return false;
         }
         return true;
     }
 
-    void AllowAxisMove(int[] cellPoistion, Transform cell)
+    void AllowAxisMove(int[] cellPosition, Transform cell)
     {
         // Tentando poder arrastar em um eixo somente
         if (Mathf.Abs(cell.position.y - transform.parent.position.y) < 0.05f)
         {
-            if (cellPoistion[0] == 0 || cellPoistion[0] == 3)
+            if (cellPosition[0] == 0 || cellPosition[0] == 3)
             {
                 if (CanMoveX())
                 {
@@ -141,7 +141,7 @@ public class EdgeSquare : DraggableSquare
 
         if (Mathf.Abs(cell.position.x - transform.parent.position.x) < 0.05f)
         {
-            if (cellPoistion[1] == 0 || cellPoistion[1] == 3)
+            if (cellPosition[1] == 0 || cellPosition[1] == 3)
             {
                 if (CanMoveY())
                 {

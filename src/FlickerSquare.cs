@@ -63,7 +63,7 @@ public class FlickerSquare : MonoBehaviour
             if (_square.Grid.ChangeSquareCell(_square, actualCell.transform))
             {
                 transform.parent.DOMove(actualCell.transform.position - Vector3.forward, 0.1f).Play();
-                _square.FininshInteracion();
+                _square.FinishInteraction();
             }
         }
     }
@@ -75,12 +75,12 @@ public class FlickerSquare : MonoBehaviour
             // Screen y up means a lower row index, so y is subtracted while x is added to the
             // column.
             cellPosition[0] -= (int)direction.y;
-            return (cellPosition[0] >= 0 && cellPosition[0] <= 3) ? _square.Grid.IsEmpity(cellPosition[0], cellPosition[1]) : false;
+            return (cellPosition[0] >= 0 && cellPosition[0] <= 3) ? _square.Grid.IsEmpty(cellPosition[0], cellPosition[1]) : false;
         }
         else
         {
             cellPosition[1] += (int)direction.x;
-            return (cellPosition[1] >= 0 && cellPosition[1] <= 3) ? _square.Grid.IsEmpity(cellPosition[0], cellPosition[1]) : false;
+            return (cellPosition[1] >= 0 && cellPosition[1] <= 3) ? _square.Grid.IsEmpty(cellPosition[0], cellPosition[1]) : false;
         }
     }
 
@@ -92,7 +92,7 @@ public class FlickerSquare : MonoBehaviour
 
         Vector2 direction = GetDirection(_gesture.ScreenFlickVector);
         _square.moveToLast();
-        _square.StartInteracion();
+        _square.StartInteraction();
         StartCoroutine(Move(direction));
     }
 

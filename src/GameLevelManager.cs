@@ -110,7 +110,7 @@ public class GameLevelManager : MonoBehaviour
 
         foreach (var square in squareList)
         {
-            square.OnInteracionFinish += OnSquareInteraction;
+            square.OnInteractionFinish += OnSquareInteraction;
         }
     }
 
@@ -128,7 +128,7 @@ public class GameLevelManager : MonoBehaviour
             numberOfStars = 3;
             if (GameService.IsGameServiceEnabled() && _currentMoves > 8)
             {
-                AchievementSystem.AchievementManager.DipatchEvent("MaxMoves");
+                AchievementSystem.AchievementManager.DispatchEvent("MaxMoves");
             }
         }
 
@@ -139,9 +139,9 @@ public class GameLevelManager : MonoBehaviour
         // A lower result never replaces a stored higher star count; it returns before saving.
         if (currentLevelData.Variables.ContainsKey("Stars"))
         {
-            var currenteNumberOfStars = int.Parse(currentLevelData.Variables["Stars"]);
+            var savedNumberOfStars = int.Parse(currentLevelData.Variables["Stars"]);
 
-            if (numberOfStars < currenteNumberOfStars)
+            if (numberOfStars < savedNumberOfStars)
                 return;
         }
 
@@ -149,7 +149,7 @@ public class GameLevelManager : MonoBehaviour
 
         if (GameService.IsGameServiceEnabled())
         {
-            AchievementSystem.AchievementManager.DipatchEvent("StarComplete");
+            AchievementSystem.AchievementManager.DispatchEvent("StarComplete");
         }
     }
 
@@ -168,7 +168,7 @@ public class GameLevelManager : MonoBehaviour
 
         if (GameService.IsGameServiceEnabled())
         {
-            AchievementSystem.AchievementManager.DipatchEvent("LevelComplete");
+            AchievementSystem.AchievementManager.DispatchEvent("LevelComplete");
         }
     }
 
@@ -230,7 +230,7 @@ public class GameLevelManager : MonoBehaviour
     public void OnSquareInteraction(Square square)
     {
         this.MovesUI.ChangesMoves(-1);
-        GameGrid.ShowLinkPartcle(LinkParticle, square);
+        GameGrid.ShowLinkParticle(LinkParticle, square);
 
         if (GameGrid.CheckGrid())
         {

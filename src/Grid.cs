@@ -56,7 +56,7 @@ public class Grid : MonoBehaviour
         return new int[] { location.line, location.column };
     }
 
-    public bool IsEmpity(int line, int column)
+    public bool IsEmpty(int line, int column)
     {
         return FindSquare(line, column) == null;
     }
@@ -67,7 +67,7 @@ public class Grid : MonoBehaviour
     public bool ChangeSquareCell(Square square, Transform cell)
     {
         int[] position = FindCellPosition(cell);
-        if (!IsEmpity(position[0], position[1]))
+        if (!IsEmpty(position[0], position[1]))
             return false;
 
         square.currentLine = position[0];
@@ -94,7 +94,7 @@ public class Grid : MonoBehaviour
     /// <summary>
     /// Puts a particle between the tile and each neighbour whose links meet its own.
     /// </summary>
-    public void ShowLinkPartcle(GameObject particle, Square square)
+    public void ShowLinkParticle(GameObject particle, Square square)
     {
         for (int side = 0; side < 4; side++)
         {

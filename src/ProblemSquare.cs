@@ -82,7 +82,7 @@ public class ProblemSquare : MonoBehaviour, IPausable {
                     _tap.enabled = false;
                     transform.parent.DORotate(_initialRotation, 0.3f).OnComplete(OnRotationComplete).Play();
                     _initialSides.CopyTo(_square.sides, 0);
-                    _square.OnInteracionFinish(_square);
+                    _square.OnInteractionFinish(_square);
                 }
             } 
         }
@@ -122,7 +122,7 @@ public class ProblemSquare : MonoBehaviour, IPausable {
         // A tap while counting keeps the state from before the countdown.
         if (!_isChanged)
             _initialRotation = transform.eulerAngles;
-        _square.OnInteracionFinish += FixTapEventOrder;
+        _square.OnInteractionFinish += FixTapEventOrder;
     }
 
     /// <summary>
@@ -138,7 +138,7 @@ public class ProblemSquare : MonoBehaviour, IPausable {
             _isChanged = true;
             BodyImage.color = NewColor;
         }
-        _square.OnInteracionFinish -= FixTapEventOrder;
+        _square.OnInteractionFinish -= FixTapEventOrder;
     }
 
     public void OnPause(bool pause)

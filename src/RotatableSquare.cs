@@ -49,7 +49,7 @@ public class RotatableSquare : MonoBehaviour
 
     protected void OnRotationComplete()
     {
-        _square.FininshInteracion();
+        _square.FinishInteraction();
         _isRotating = false;
     }
 }

@@ -6,8 +6,8 @@ using System;
 public class Square : MonoBehaviour
 {
     public List<Transform> ObjectsToMove;
-    public Action<Square> OnInteracionStart;
-    public Action<Square> OnInteracionFinish;    
+    public Action<Square> OnInteractionStart;
+    public Action<Square> OnInteractionFinish;    
     [HideInInspector]
     public int[] sides;
     [HideInInspector]
@@ -42,16 +42,16 @@ public class Square : MonoBehaviour
         }
     }
 
-    public void StartInteracion()
+    public void StartInteraction()
     {
-        if(OnInteracionStart != null)
-            OnInteracionStart(this);
+        if(OnInteractionStart != null)
+            OnInteractionStart(this);
     }
 
-    public void FininshInteracion()
+    public void FinishInteraction()
     {
-        if (OnInteracionFinish != null)
-            OnInteracionFinish(this);
+        if (OnInteractionFinish != null)
+            OnInteractionFinish(this);
     }
 
     public void moveToLast()

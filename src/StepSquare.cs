@@ -51,10 +51,10 @@ public class StepSquare : DraggableSquare
 		// IF CELL CHANGED BOTH COLUMN AND LINE -> FINISH
 		if (cellPosition[0] != _square.currentLine && cellPosition[1] != _square.currentColumn) return;
 
-		// IF DISTANCE BETWEEN COLLIDER IS GRATER THAN DISTANCE ALLOWED (MAXSTEPS)
+		// IF DISTANCE BETWEEN COLLIDER IS GREATER THAN DISTANCE ALLOWED (MAXSTEPS)
 		if (Mathf.Abs(cellPosition[0] - _square.currentLine) > MaxSteps || Mathf.Abs(cellPosition[1] - _square.currentColumn) > MaxSteps) return;
 
-		//FIND CELL ON GRID AND CHECK IF EMPITY
+		//FIND CELL ON GRID AND CHECK IF EMPTY
 		if (_positionChange) // IF SQUARE CHANGE POSITION ONLY CHECK CURRENT CELL
 		{
 			// _positionChange alternates. After one accepted step, the only next target is the
@@ -64,7 +64,7 @@ public class StepSquare : DraggableSquare
 		else // IF SQUARE DIDN'T CHANGE POSITION CHECK ALL VALID CELLS (MAXSTEPS)
 		{
 			// Before the first step, the target must be an empty grid cell within MaxSteps.
-			if (!_square.Grid.IsEmpity(cellPosition[0], cellPosition[1])) return;
+			if (!_square.Grid.IsEmpty(cellPosition[0], cellPosition[1])) return;
 		}
         sfxManager.GetComponent<SFXManager>().PlaySFX(5);
 		transform.parent.DOMove(_collider.transform.position, 0.1f).Play();
