@@ -46,7 +46,7 @@ public class ProblemSquare : MonoBehaviour, IPausable {
         _isPause = false;
         // The tap records the starting rotation; the countdown only starts once the square
         // reports the interaction finished.
-        _tap.Tapped += OnTransformStarted;
+        _tap.Tapped += OnTapped;
     }
 
     void Update()
@@ -117,7 +117,7 @@ public class ProblemSquare : MonoBehaviour, IPausable {
         _initialSides = (int[])_square.sides.Clone();
     }
 
-    void OnTransformStarted(object sender, System.EventArgs e)
+    void OnTapped(object sender, System.EventArgs e)
     {
         // A tap while counting keeps the state from before the countdown.
         if (!_isChanged)

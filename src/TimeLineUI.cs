@@ -116,10 +116,10 @@ public class TimeLineUI : MonoBehaviour
     void OnTweeningFinish()
     {
         ScrollExtender.TweeningFinish -= OnTweeningFinish;
-        StartCoroutine(WaitOneFrame());
+        StartCoroutine(WaitOneSecond());
     }
 
-    IEnumerator WaitOneFrame()
+    IEnumerator WaitOneSecond()
     {
         // Waits one second after the tween before user scrolling can close the pop-up again.
         yield return new WaitForSeconds(1);
