@@ -186,8 +186,8 @@ public class GameLevelManager : MonoBehaviour
 
         // A next level at a lower index means it lies in a new group: the current group is set
         // complete, the next one unlocked, and the player goes back to level select.
-        if (LevelManager.Config.HasNext( GALROTEC.LevelManager.Levels.LevelType.LEVEL ) ) {
-            Level levelTmp = LevelManager.Config.FindNextLevel( LevelManager.CurrentLevel, GALROTEC.LevelManager.Levels.LevelType.LEVEL );
+        if (LevelManager.Config.HasNext( LevelType.LEVEL ) ) {
+            Level levelTmp = LevelManager.Config.FindNextLevel( LevelManager.CurrentLevel, LevelType.LEVEL );
             if (levelTmp.Index < LevelManager.CurrentLevel.Index) {
                 LevelManager.CurrentGroup.IsComplete = true;
                 LevelManager.Config.FindGroup (levelTmp).Lock = false;

@@ -35,7 +35,7 @@ public class StepSquare : DraggableSquare
 	protected override void OnPanned(object sender, System.EventArgs e)
 	{
 		// Only colliders on cellLayer under the pointer count.
-		Collider2D collider = (Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(gesture.ScreenPosition), cellLayer));
+		Collider2D collider = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(gesture.ScreenPosition), cellLayer);
 
 		// IF NO COLLIDER OR SAME COLLIDER -> FINISH
 		if (collider == null || _collider == collider) return;

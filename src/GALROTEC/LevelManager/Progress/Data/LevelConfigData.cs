@@ -101,12 +101,12 @@ namespace GALROTEC.LevelManager.Progress.Data
             // Each entry is split on ":" and only part [1] is kept, so a value containing ":" is
             // cut short. An entry with no ":" throws. A "||" right after "|@" ends an empty
             // variable value, not an entry.
-            var saveData = (System.Text.RegularExpressions.Regex.Split(save, @"(?<!\|@)\|\|").ToDictionary(t => t.Split(new[] { ":" }, StringSplitOptions.None)[0], t => t.Split(new[] { ":" }, StringSplitOptions.None)[1]));
+            var saveData = System.Text.RegularExpressions.Regex.Split(save, @"(?<!\|@)\|\|").ToDictionary(t => t.Split(new[] { ":" }, StringSplitOptions.None)[0], t => t.Split(new[] { ":" }, StringSplitOptions.None)[1]);
 
             if (saveData.ContainsKey(keyLevel))
             {
                 string[] levelData = saveData[keyLevel].Split(new[] { "|-|" }, StringSplitOptions.None);
-                var level = (Dictionary<string, string>)null;
+                Dictionary<string, string> level = null;
                 Level configLevel = null;
 
                 foreach (string data in levelData)

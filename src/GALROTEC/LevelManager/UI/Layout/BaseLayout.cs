@@ -91,7 +91,7 @@ namespace GALROTEC.LevelManager.UI.Layout
             {
                 // Swaps in the live config so the buttons point at level objects that carry the
                 // current progress.
-                Config = (LevelConfig)LevelManager.Config;
+                Config = LevelManager.Config;
 				foreach (LevelButton btn in _buttons) {
 					// Each saved button is matched to its level by ID, so a button whose level ID
 					// is no longer in the config gets whatever FindLevelByID returns.
@@ -293,8 +293,7 @@ namespace GALROTEC.LevelManager.UI.Layout
 		/// </summary>
 		protected virtual LevelButton BuildLevelButton(Level level, GameObject prefab, int index) {
 			// Local da imagem Thumb
-			GameObject btnObj = null;
-			btnObj = GameObject.Instantiate(prefab);
+			GameObject btnObj = GameObject.Instantiate(prefab);
 
 			LevelButton btnLevel = btnObj.GetComponent<LevelButton>();
 			if (btnLevel == null) {

@@ -28,7 +28,7 @@ namespace GALROTEC.LevelManager.UI.Layout
 
         public override void LookAtLevel(LevelButton level)
         {
-            _scrollExtender.Scroll(_scrollExtender.ToContentPosition((Vector2)(level.GetComponent<RectTransform>().position)));
+            _scrollExtender.Scroll(_scrollExtender.ToContentPosition(level.GetComponent<RectTransform>().position));
         }
 
 		public override void Build ()
